@@ -9,7 +9,6 @@ using FenroNor.PlantToolLogger;
 using FenroNor.PlantToolResources.Resources;
 
 using Autodesk.ProcessPower.ACPUtils;
-using Autodesk.ProcessPower.PnP3dCommonUIMgd;
 using Autodesk.ProcessPower.ProjectManager;
 using Autodesk.ProcessPower.DataObjects;
 using Autodesk.ProcessPower.PnP3dObjects;

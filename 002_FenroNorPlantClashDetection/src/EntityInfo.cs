@@ -1,6 +1,5 @@
 using System.Text;
 using Autodesk.AutoCAD.DatabaseServices;
-using PlantApp.Utils;
 
 namespace FenroNor.PlantClashDetection
 {

@@ -12,7 +12,6 @@ using FenroNor.PlantToolLogger;
 using FenroNor.BelvoVia;
 using FenroNor.PlantToolResources.Resources;
 using FenroNor.PlantProjectSetup.PlantProjectSetup;
-using FenroNor.LicensingPlantFeatures;
 
 namespace FenroNor.PlantClashDetection
 {

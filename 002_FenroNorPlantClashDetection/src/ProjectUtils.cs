@@ -32,10 +32,10 @@ namespace FenroNor.PlantClashDetection
         /// </summary>
         internal static DataLinksManager GetPipingDataLinksManager()
         {
-            var app = Autodesk.ProcessPower.PlantInstance.PlantApplication;
-            if (app.CurrentProject.ProjectParts.Contains(Piping))
+            var currentProject = Autodesk.ProcessPower.PlantInstance.PlantApplication.CurrentProject;
+            if (currentProject.ProjectParts.Contains(Piping))
             {
-                Project prj = app.CurrentProject.ProjectParts[Piping];
+                Project prj = currentProject.ProjectParts[Piping];
                 return prj?.DataLinksManager;
             }
             return null;

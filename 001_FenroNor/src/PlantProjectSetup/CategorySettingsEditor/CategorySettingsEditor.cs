@@ -1,16 +1,10 @@
 using System.Collections.Generic;
 using System.Web.Security;
 using System.Windows.Forms;
-using FenroNor.BelvoViaCommon;
 using FenroNor.PlantProjectConfig;
 using FenroNor.PlantProjectConfig.Configs;
 using FenroNor.PlantProjectConfig.Interfaces;
-using FenroNor.PlantProjectSetup.AlignmentFormatEditor;
-using FenroNor.PlantProjectSetup.CategorySettingsEditor.ExpressionControls;
-using FenroNor.PlantProjectSetup.CategorySettingsEditor.Loader;
-using PelberaPlantTools.Resources;
 using DevExpress.XtraEditors;
-using DevExpress.XtraEditors.Controls;
 
 namespace FenroNor.PlantProjectSetup.CategorySettingsEditor
 {

@@ -1,0 +1,11 @@
+using System;
+
+namespace FenroNor.BelvoVia.Project
+{
+  /// <summary>
+  /// Arguments of <see cref="BelvoVia.PETGuidEvent"/>.
+  /// </summary>
+  public class PETGuidEventArgs : EventArgs
+  {
+  }
+}
