@@ -8,7 +8,7 @@ namespace PlantClashDetection.Tests
 {
     public class ClashDetectionTests
     {
-        private const string CrossingBoxes = "box A 0 0 0 10 10 10\nbox B 5 5 5 15 15 15\n";
+        private const string CrossingBoxes = TestHost.CrossingBoxes;
 
         private static string[] LayerPairs(System.Collections.Generic.List<ClashInfoTag> clashes)
         {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using Autodesk.AutoCAD.ApplicationServices;
 using FenroNor.PlantClashDetection;
@@ -15,6 +16,8 @@ namespace PlantClashDetection.Tests
     /// </summary>
     internal static class TestHost
     {
+        public const string CrossingBoxes = "box A 0 0 0 10 10 10\nbox B 5 5 5 15 15 15\n";
+
         static TestHost()
         {
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Path.GetTempPath(), "pcd-tests-" + Guid.NewGuid()));
@@ -32,6 +35,24 @@ namespace PlantClashDetection.Tests
         {
             Open(drawing);
             return Manager.Instance.ClashMng.GetCurrentDrawingClashes(options ?? new ClashOptions());
+        }
+
+        /// <summary>
+        /// Opens the clash window as the command does, runs the action on it and closes it.
+        /// </summary>
+        public static void WithWindow(Action<MainForm> action)
+        {
+            Manager.Instance.HandlePcdCommand();
+            MainForm form = System.Windows.Forms.Application.OpenForms.OfType<MainForm>().Single();
+            try
+            {
+                System.Windows.Forms.Application.DoEvents();
+                action(form);
+            }
+            finally
+            {
+                form.Close();
+            }
         }
 
         public static T Field<T>(object owner, string name)
