@@ -4,8 +4,6 @@ using System.Reflection;
 using System.Windows.Forms;
 using Autodesk.Windows;
 using FenroNor.PlantProjectConfig;
-using FenroNor.PlantToolLogger;
-using log4net;
 using Application = Autodesk.AutoCAD.ApplicationServices.Application;
 using LicenseManager = FenroNor.Swp.LicenseManager;
 
@@ -33,8 +31,6 @@ namespace FenroNor.PlantClashDetection
         }
 
         #region Properties
-
-        private static ILog Log => LogHelper.Log();
 
         public static Manager Instance => _instance;
 
@@ -68,7 +64,6 @@ namespace FenroNor.PlantClashDetection
             ClashMng = new ClashManager();
             PCDRibbon.PCDRibbonInit(ComponentManager.Ribbon);
             EnableAllFunctionality(IsValidLicense(false));
-            Log.Info("[Manager Initialize] - licence valid: " + IsValidLicense(false));
         }
 
         public void Terminate()

@@ -113,8 +113,6 @@ namespace Autodesk.AutoCAD.Geometry
         static Matrix3d FromAxes(Vector3d x, Vector3d y, Vector3d z, Vector3d t) => new Matrix3d(new[] {
             x.X, y.X, z.X, t.X,  x.Y, y.Y, z.Y, t.Y,  x.Z, y.Z, z.Z, t.Z,  0, 0, 0, 1 });
         public static Matrix3d Displacement(Vector3d v) => FromAxes(Vector3d.XAxis, Vector3d.YAxis, Vector3d.ZAxis, v);
-        public static Matrix3d Scaling(double s, Point3d center) =>
-            FromAxes(Vector3d.XAxis * s, Vector3d.YAxis * s, Vector3d.ZAxis * s, center.GetAsVector() * (1 - s));
         // Right-handed rotation by angle (radians) about the axis through center.
         public static Matrix3d Rotation(double angle, Vector3d axis, Point3d center)
         {

@@ -81,12 +81,12 @@ namespace Autodesk.ProcessPower.DataLinks
             return o.RowId;
         }
         public string GetObjectClassname(ObjectId objectId) => db.Rows[FindAcPpRowId(objectId)].Class;
-        // Tag and class name (PnPClassName) are known; other properties come back empty.
+        // The Tag is known; other properties come back empty.
         public StringCollection GetProperties(int rowId, StringCollection propertyNames, bool bReadFromDb)
         {
             var row = db.Rows[rowId];
             var values = new StringCollection();
-            foreach (string n in propertyNames) values.Add(n == "Tag" ? row.Tag : n == "PnPClassName" ? row.Class : "");
+            foreach (string n in propertyNames) values.Add(n == "Tag" ? row.Tag : "");
             return values;
         }
         public PpObjectId[] FindAcPpObjectIds(int rowId) =>
