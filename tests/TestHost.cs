@@ -28,7 +28,14 @@ namespace PlantClashDetection.Tests
         {
             string path = Path.Combine(Path.GetTempPath(), "pcd-" + Guid.NewGuid() + ".txt");
             File.WriteAllText(path, drawing);
-            return Application.DocumentManager.Open(path);
+            try
+            {
+                return Application.DocumentManager.Open(path);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
         }
 
         public static List<ClashInfoTag> Find(string drawing, ClashOptions options = null)
