@@ -41,7 +41,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public override int GetHashCode() => ptr.GetHashCode();
         public static bool operator ==(ObjectId a, ObjectId b) => a.ptr == b.ptr;
         public static bool operator !=(ObjectId a, ObjectId b) => a.ptr != b.ptr;
-        public override string ToString() => "(" + Handle.Value + ")";
     }
 
     public class ObjectIdCollection : List<ObjectId>
@@ -255,7 +254,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public TypedValue(int typeCode, object value) { TypeCode = (short)typeCode; Value = value; }
         public short TypeCode { get; }
         public object Value { get; }
-        public override string ToString() => "(" + TypeCode + "," + Value + ")";
     }
 
     public sealed class ResultBuffer : DisposableWrapper, IEnumerable<TypedValue>

@@ -1,7 +1,6 @@
 // Stand-in for AutoCAD's Autodesk.AutoCAD.Geometry (not the real API): plain value types with real arithmetic.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 
 namespace Autodesk.AutoCAD.Geometry
 {
@@ -28,7 +27,6 @@ namespace Autodesk.AutoCAD.Geometry
         public static bool operator !=(Point3d a, Point3d b) => !(a == b);
         public override bool Equals(object o) => o is Point3d p && p == this;
         public override int GetHashCode() => (X, Y, Z).GetHashCode();
-        public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0},{1},{2})", X, Y, Z);
     }
 
     public struct Vector3d
@@ -65,7 +63,6 @@ namespace Autodesk.AutoCAD.Geometry
         public static bool operator !=(Vector3d a, Vector3d b) => !(a == b);
         public override bool Equals(object o) => o is Vector3d v && v == this;
         public override int GetHashCode() => (X, Y, Z).GetHashCode();
-        public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0},{1},{2})", X, Y, Z);
     }
 
     public struct Point2d
@@ -84,7 +81,6 @@ namespace Autodesk.AutoCAD.Geometry
         public Scale3d(double[] xyz) : this(xyz[0], xyz[1], xyz[2]) { }
         public Scale3d(double s) : this(s, s, s) { }
         public double this[int i] => i == 0 ? X : i == 1 ? Y : i == 2 ? Z : throw new IndexOutOfRangeException();
-        public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0},{1},{2})", X, Y, Z);
     }
 
     // 4x4 affine matrix, row-major, acting on column vectors: (A * B) applies B first.
