@@ -1,6 +1,9 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Reflection.Emit;
 using System.Windows.Forms;
 using Autodesk.Windows;
 using FenroNor.PlantClashDetection;
@@ -45,6 +48,14 @@ namespace PlantClashDetection.Tests
             {
                 form.Close();
             }
+        }
+
+        [Fact]
+        public void DefiningADynamicAssemblyAsXmlSerializerDoesThrowsNothingOnceThePlugInIsLoaded()
+        {
+            TestHost.Open(TestHost.CrossingBoxes);
+
+            Assert.Null(Record.Exception(() => AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("PcdDynamic"), AssemblyBuilderAccess.Run)));
         }
 
         [Fact]

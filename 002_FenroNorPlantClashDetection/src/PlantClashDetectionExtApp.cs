@@ -214,7 +214,9 @@ namespace FenroNor.PlantClashDetection
         private static void AssemblyLoadEventHandler(Object sender, AssemblyLoadEventArgs args)
         {
             // Keyed by full name so a reloaded assembly replaces its entry instead of throwing.
-            _loadedDll[args.LoadedAssembly.FullName] = args.LoadedAssembly.CodeBase;
+            // A dynamic assembly (such as XmlSerializer's) has no code base and is not recorded.
+            if (!args.LoadedAssembly.IsDynamic)
+                _loadedDll[args.LoadedAssembly.FullName] = args.LoadedAssembly.CodeBase;
         }
 
         /// <summary>
