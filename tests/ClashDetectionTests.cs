@@ -56,10 +56,14 @@ namespace PlantClashDetection.Tests
         [Fact]
         public void InsulationReachingABoxClashesOnlyWithTheOption()
         {
-            const string drawing = "pipe P P-1 - 0 0 0 100 0 0 20 InsulationThickness=\"10\"\nbox W 0 15 -50 100 40 50\n";
+            const string drawing = "pipe P P-1 - 0 0 0 100 0 0 20 InsulationThickness=\"10\"\nbox W 0 15 -50 100 40 50\n" +
+                                   // The same pipe and a valve in an attached drawing inserted 200 further in y.
+                                   "block Empty\nend\nblock Site xref\n pipe Q Q-1 - 0 0 0 100 0 0 20 InsulationThickness=\"10\"\n" +
+                                   " asset A Valve V-1 - Empty 150 0 0 port 140 0 0 1 0 0 20 port 160 0 0 -1 0 0 20 InsulationThickness=\"10\"\nend\n" +
+                                   "insert I Site 0 200 0\nbox V 0 215 -50 100 240 50\nbox U 140 215 -50 160 240 50\n";
 
             Assert.Empty(TestHost.Find(drawing));
-            Assert.Equal(new[] { "P+W" }, LayerPairs(TestHost.Find(drawing, new ClashOptions { ConsiderInsulation = true })));
+            Assert.Equal(new[] { "A+U", "P+W", "Q+V" }, LayerPairs(TestHost.Find(drawing, new ClashOptions { ConsiderInsulation = true })));
         }
 
         [Fact]
@@ -102,11 +106,11 @@ namespace PlantClashDetection.Tests
                 "block Outer\n insert W Cube 50 0 0 90\nend\n" +
                 "insert I2 Outer 0 100 0\n" +                         // x 40..50, y 100..110
                 "box P2 45 105 5 60 120 20\n" +
-                "block Site xref\n box X 0 0 0 10 10 10\nend\n" +
+                "block Site xref\n box X 0 0 0 10 10 10\n pipe XP - - 0 0 50 10 0 50 4\n structure XS 0 0 100 10 10 110\nend\n" +
                 "insert I3 Site 200 0 0\n" +
-                "box P3 205 5 5 215 15 15\n");
+                "box P3 205 5 5 215 15 15\nbox P4 205 -1 45 215 1 55\nbox P5 205 5 105 215 15 115\n");
 
-            Assert.Equal(new[] { "I1+P1", "I2+P2", "P3+X" }, LayerPairs(clashes));
+            Assert.Equal(new[] { "I1+P1", "I2+P2", "P3+X", "P4+XP", "P5+XS" }, LayerPairs(clashes));
             var names = clashes.SelectMany(c => new[] { c.ClashInfo.Entity1, c.ClashInfo.Entity2 }).ToDictionary(e => e.Layer, e => e.Name);
             Assert.Equal("BlockReference", names["I1"]);
             Assert.Equal("BlockReference", names["I2"]);

@@ -1,9 +1,12 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using Autodesk.AutoCAD.Geometry;
 using FenroNor.PlantClashDetection;
 using FenroNor.PlantToolResources.Resources;
 using Xunit;
@@ -75,6 +78,44 @@ namespace PlantClashDetection.Tests
                 Assert.Equal(1, list.Items.Count);
                 Assert.Equal(2, clashes.Count(c => c.ClashState == ClashState.Ignored));
             });
+        }
+
+        [Fact]
+        public void ZoomAndLayerShowsOnlyThePairsLayersHighlightsItAndZoomsAlsoUnderACommaCulture()
+        {
+            TestHost.Open(TestHost.CrossingBoxes.Replace(" 5 5 5 ", " 5.25 5.25 5.25 ") + "box C 100 0 0 110 10 10\n");
+            List<ClashInfoTag> clashes = Manager.Instance.ClashMng.GetCurrentDrawingClashes(new ClashOptions());
+            var output = new StringWriter();
+            TextWriter console = Console.Out;
+            CultureInfo culture = CultureInfo.CurrentCulture;
+
+            TestHost.WithWindow(form =>
+            {
+                typeof(MainForm).GetField("_clashes", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(form, clashes);
+                TestHost.Field<RadioButton>(form, "_validRadioBtn").Checked = true;
+                TestHost.Field<ListView>(form, "_clashesListView").Items[0].Selected = true;
+                Console.SetOut(output);
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                try
+                {
+                    TestHost.Call(form, "OnZoomLayerToolStripMenuItem_Click");
+                    TestHost.Call(form, "OnRestoreLayersToolStripMenuItem_Click");
+                }
+                finally
+                {
+                    Console.SetOut(console);
+                    CultureInfo.CurrentCulture = culture;
+                }
+            });
+
+            string[] lines = output.ToString().Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
+            Assert.Equal(new[] { "Layer 0 off", "Layer C off", "Highlight 1", "Highlight 2" }, lines.Take(4));
+            string[] words = lines[4].Split(' ');
+            Assert.Equal("Command: _.ZOOM _W", string.Join(" ", words.Take(3)));
+            Point3d[] corners = words.Skip(3).Select(w => new Point3d(w.Split(',').Select(v => double.Parse(v, CultureInfo.InvariantCulture)).ToArray())).ToArray();
+            Assert.Equal(2, corners.Length);
+            Assert.True((corners[0] + (corners[1] - corners[0]) / 2 - clashes[0].ClashInfo.ZoomCenter).Length < 1e-9);
+            Assert.Equal(new[] { "Layer 0 on", "Layer C on" }, lines.Skip(5));
         }
     }
 }

@@ -3,6 +3,7 @@ using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
 using System;
 using System.Collections.Specialized;
+using System.Globalization;
 using PlantToolsAcApp = Autodesk.AutoCAD.ApplicationServices.Core.Application;
 
 namespace FenroNor.PlantClashDetection
@@ -40,8 +41,8 @@ namespace FenroNor.PlantClashDetection
         }
 
         /// <summary>
-        /// Errors are swallowed so a stale or erased id cannot stop the caller, but the ids after
-        /// the failing one stay highlighted.
+        /// Erased ids are skipped. Other errors are swallowed so a stale id cannot stop the caller,
+        /// but the ids after the failing one stay highlighted.
         /// </summary>
         public static void UnhighlightObjects(ObjectIdCollection objIdCol)
         {
@@ -60,8 +61,13 @@ namespace FenroNor.PlantClashDetection
                 {
                     foreach (ObjectId itmId in objIdCol)
                     {
-                        // Opened without erased objects, so an erased entity makes GetObject throw
-                        // and ends the loop through the catch.
+                        // Opened without erased objects, so an erased entity would make GetObject
+                        // throw and end the loop through the catch; it is skipped first.
+                        if (itmId.IsErased)
+                        {
+                            continue;
+                        }
+
                         Entity ent = trans.GetObject(itmId, OpenMode.ForRead, false) as Entity;
 
                         if (ent != null)
@@ -170,9 +176,9 @@ namespace FenroNor.PlantClashDetection
             Point3d zoomBoundaryMin = mySnoopPoint - new Vector3d(zoomDistance / 2, zoomDistance / 2, zoomDistance / 2);
             Point3d zoomBoundaryMax = mySnoopPoint + new Vector3d(zoomDistance / 2, zoomDistance / 2, zoomDistance / 2);
 
-            // Numbers are formatted with the current culture, so a culture using a comma decimal
-            // separator would break the point syntax; the trailing space ends the command.
-            string cmd = string.Format("_.ZOOM _W {0},{1},{2} {3},{4},{5} ", zoomBoundaryMin.X, zoomBoundaryMin.Y, zoomBoundaryMin.Z,
+            // Numbers are formatted with the invariant culture, so a comma decimal separator cannot
+            // break the point syntax; the trailing space ends the command.
+            string cmd = string.Format(CultureInfo.InvariantCulture, "_.ZOOM _W {0},{1},{2} {3},{4},{5} ", zoomBoundaryMin.X, zoomBoundaryMin.Y, zoomBoundaryMin.Z,
                                                                              zoomBoundaryMax.X, zoomBoundaryMax.Y, zoomBoundaryMax.Z);
 
             // The command is queued and runs after the current command ends, not before this

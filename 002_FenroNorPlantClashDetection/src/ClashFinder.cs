@@ -404,8 +404,8 @@ namespace FenroNor.PlantClashDetection
 
         /// <summary>
         /// Structure members are exploded and only the resulting solids are tessellated. Exploded
-        /// pieces are disposed whether used or not. They are already in world position, so an empty
-        /// transform chain is passed.
+        /// pieces are disposed whether used or not. They are in the position of the member's own
+        /// drawing, so only the chain of an attached drawing is passed.
         /// </summary>
         private void HandleStructure(Entity ent, ObjectInfo objInfo)
         {
@@ -417,7 +417,7 @@ namespace FenroNor.PlantClashDetection
                 if (obj is Solid3d)
                 {
                     Solid3d blkSolid = (Solid3d)obj;
-                    HandleBlockDefinitionSolid(parentEntityInfo, new List<PositionInfo>(), blkSolid);
+                    HandleBlockDefinitionSolid(parentEntityInfo, objInfo.PosList, blkSolid);
                 }
 
                 obj.Dispose();
@@ -456,8 +456,9 @@ namespace FenroNor.PlantClashDetection
         }
 
         /// <summary>
-        /// Adds optional insulation shells first, which are built in world space and so take an
-        /// empty chain. Then it tessellates the symbol under the asset's ECS.
+        /// Adds optional insulation shells first, which are built in the asset's own drawing and so
+        /// take only the chain of an attached drawing. Then it tessellates the symbol under the
+        /// asset's ECS.
         /// </summary>
         private void HandlePipeInlineAsset(PipeInlineAsset pipeInlineAsset, ObjectInfo objInfo)
         {
@@ -482,7 +483,7 @@ namespace FenroNor.PlantClashDetection
                 {
                     foreach (Entity insulationBlk in insulatonBlks)
                     {
-                        HandleBlockDefinitionSolid(parentEntityInfo, new List<PositionInfo>(), insulationBlk);
+                        HandleBlockDefinitionSolid(parentEntityInfo, objInfo.PosList, insulationBlk);
                         insulationBlk.Dispose();
                     }
                 }
@@ -495,9 +496,9 @@ namespace FenroNor.PlantClashDetection
         }
 
         /// <summary>
-        /// The pipe body comes from exploding the pipe, which yields world-space solids.
-        /// Insulation, when enabled and nonzero, is added as a lofted shell under the same
-        /// EntityInfo.
+        /// The pipe body comes from exploding the pipe, which yields solids in the pipe's own
+        /// drawing, placed by the chain of an attached drawing. Insulation, when enabled and
+        /// nonzero, is added as a lofted shell under the same EntityInfo.
         /// </summary>
         private void HandlePipe(Pipe pipe, ObjectInfo objInfo)
         {
@@ -521,7 +522,7 @@ namespace FenroNor.PlantClashDetection
 
                 if (insulationBlk != null)
                 {
-                    this.HandleBlockDefinitionSolid(parentEntityInfo, new List<PositionInfo>(), insulationBlk);
+                    this.HandleBlockDefinitionSolid(parentEntityInfo, objInfo.PosList, insulationBlk);
                     insulationBlk.Dispose();
                 }
             }
@@ -531,7 +532,7 @@ namespace FenroNor.PlantClashDetection
                 if (obj is Solid3d)
                 {
                     Solid3d blkSolid = (Solid3d)obj;
-                    HandleBlockDefinitionSolid(parentEntityInfo, new List<PositionInfo>(), blkSolid);
+                    HandleBlockDefinitionSolid(parentEntityInfo, objInfo.PosList, blkSolid);
                 }
                 obj.Dispose();
             }
@@ -613,6 +614,7 @@ namespace FenroNor.PlantClashDetection
                                         }
                                     }
 
+                                    rb.Dispose();
                                     PositionInfo blkPosInfo = new PositionInfo(blkPos, blkRotation, blkNormal, new Scale3d(blkScale));
 
                                     newPosInfoList.Add(blkPosInfo);
@@ -1009,6 +1011,7 @@ namespace FenroNor.PlantClashDetection
 
                         Circle circle = new Circle(port0.Position, port0.Direction, insulationRadius0);
                         revSurf.CreateRevolvedSurface(circle, axisPoint, part.ZAxis, -angleBetweenPorts, 0, revolveOptions);
+                        circle.Dispose();
 
                         blkEntList.Add(revSurf);
                     }
@@ -1024,6 +1027,7 @@ namespace FenroNor.PlantClashDetection
                         LoftOptions loftOptions = new LoftOptions();
                         LoftedSurface lf = new LoftedSurface();
                         lf.CreateLoftedSurface(pathCurves, crossSections, null, loftOptions);
+                        foreach (Entity curve in pathCurves) curve.Dispose();
 
                         blkEntList.Add(lf);
                     }
@@ -1050,6 +1054,7 @@ namespace FenroNor.PlantClashDetection
                         LoftOptions loftOptions = new LoftOptions();
                         LoftedSurface lf = new LoftedSurface();
                         lf.CreateLoftedSurface(pathCurves, crossSections, null, loftOptions);
+                        foreach (Entity curve in pathCurves) curve.Dispose();
 
                         blkEntList.Add(lf);
                     }
@@ -1077,6 +1082,7 @@ namespace FenroNor.PlantClashDetection
             LoftOptions loftOptions = new LoftOptions();
             LoftedSurface lf = new LoftedSurface();
             lf.CreateLoftedSurface(pathCurves, crossSections, null, loftOptions);
+            foreach (Entity curve in pathCurves) curve.Dispose();
 
             return lf;
         }

@@ -27,6 +27,8 @@ namespace FenroNor.PlantClashDetection
         private ClashFinder m_clashFinder;
 
         public event EventHandler<ProgressEventArgs> ClashProgressEvent;
+
+        private static log4net.ILog Log => LogHelper.Log();
         
         public ClashManager()
         {
@@ -135,8 +137,8 @@ namespace FenroNor.PlantClashDetection
         }
 
         /// <summary>
-        /// Any failure during the save is swallowed, so a write error never reaches the caller and
-        /// the ignore choices from this session are lost.
+        /// A failure during the save is logged and does not reach the caller; the ignore choices
+        /// from this session are then not stored.
         /// </summary>
         internal void SaveClashSettings()
         {            
@@ -149,6 +151,7 @@ namespace FenroNor.PlantClashDetection
                 }
                 catch (Exception ex)
                 {   
+                    Log.Error("[SaveClashSettings] - settings not saved", ex);
                 }                
             }            
         }

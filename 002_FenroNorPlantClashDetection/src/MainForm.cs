@@ -41,6 +41,7 @@ namespace FenroNor.PlantClashDetection
 		/// Replaced by each search's result. The list view shows a filtered view of it.
 		/// </summary>
 		private List<ClashInfoTag> _clashes = new List<ClashInfoTag>();
+		private Font _ignoredFont;
 
 		#endregion
 
@@ -234,9 +235,9 @@ namespace FenroNor.PlantClashDetection
 	    private void SetItemStyleToIgnored(ListViewItem item)
 	    {
 	        item.ForeColor = Color.Gray;
-	        // Builds a new italic font from the row's current font. SetItemStyleToValid resets the
-	        // row to the list's own font and color.
-	        item.Font = new Font(item.Font, FontStyle.Italic);
+	        // One italic font, built from the row's font once, serves every ignored row.
+	        // SetItemStyleToValid resets the row to the list's own font and color.
+	        item.Font = _ignoredFont ?? (_ignoredFont = new Font(item.Font, FontStyle.Italic));
 	    }
 
 	    private void SetItemStyleToValid(ListViewItem item)
@@ -808,9 +809,9 @@ namespace FenroNor.PlantClashDetection
                 AcadUtils.Highlight(clash.ClashInfo.Entity1.Id, clash.ClashInfo.Entity2.Id, true);
                 AcadUtils.Zoom(clash.ClashInfo.ZoomCenter, clash.ClashInfo.ZoomDistance);
             }
-            catch(System.Exception)
+            catch(System.Exception ex)
             {
-                //__NOOP__
+                Log.Error("[OnZoomLayerToolStripMenuItem_Click] - caught away error", ex);
             }
         }
 
@@ -875,6 +876,7 @@ namespace FenroNor.PlantClashDetection
                     Manager.Instance.ClashMng.IgnoreClashBetween(clashInfo.ClashInfo.Entity1.Id, clashInfo.ClashInfo.Entity2.Id);
                 }
             }
+            _countLbl.Text = _clashesListView.Items.Count.ToString();
         }
 
         private void OnRestoreToolStripMenuItem_Click(object sender, EventArgs e)
@@ -905,6 +907,7 @@ namespace FenroNor.PlantClashDetection
                     Manager.Instance.ClashMng.RestoreClashBetween(clashInfo.ClashInfo.Entity1.Id, clashInfo.ClashInfo.Entity2.Id);
                 }
             }
+            _countLbl.Text = _clashesListView.Items.Count.ToString();
         }
 
         /// <summary>
@@ -979,11 +982,24 @@ namespace FenroNor.PlantClashDetection
 
         protected override void Dispose(bool disposing)
         {
+            // The manager and the static events outlive the window, so its handlers are removed.
+            if (disposing)
+            {
+                PlantToolResources.PlantToolResources.PlantToolsLanguageChanged -= OnCurrentLanguageChanged;
+                Manager.Instance.ClashMng.ClashProgressEvent -= OnClashMng_ClashProgressEvent;
+                Manager.Instance.LicenseManager.ProductStatusChanged -= OnProductStatusChanged;
+                ModuleVersion.ModuleVersionInfoDictChanged -= OnModuleVersionInfo_StatusChanged;
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();
             }
             base.Dispose(disposing);
+            // Released after the list that shows it.
+            if (disposing)
+            {
+                _ignoredFont?.Dispose();
+            }
         }
 
         private void InitializeComponent()

@@ -110,8 +110,7 @@ namespace FenroNor.PlantClashDetection
         }
 
         /// <summary>
-        /// Not thread safe: the resolve handler removes entries from this list while it may be read
-        /// elsewhere.
+        /// The resolve handler reads and removes entries under a lock on the list.
         /// </summary>
         public static List<string> ModuleDirectories { get => _moduleDirectories; set => _moduleDirectories = value; }
 
@@ -175,7 +174,9 @@ namespace FenroNor.PlantClashDetection
         private static Assembly CurrentDomain_AssemblyResolve(object sender, ResolveEventArgs args)
         {
             List<string> vRemovedDirectories = null;
-            foreach (string aDirectory in ModuleDirectories)
+            string[] vDirectories;
+            lock (ModuleDirectories) vDirectories = ModuleDirectories.ToArray();
+            foreach (string aDirectory in vDirectories)
             {
                 if (Directory.Exists(aDirectory))
                 {
@@ -199,13 +200,13 @@ namespace FenroNor.PlantClashDetection
                     vRemovedDirectories.Add(aDirectory);
                 }
             }
-            // Missing folders are removed after the loop, because changing the list while
-            // enumerating it would throw.
+            // Missing folders are removed after the loop, from the list and not from the copy that
+            // was enumerated.
             if (vRemovedDirectories != null)
             {
                 foreach (var rd in vRemovedDirectories)
                 {
-                    ModuleDirectories.Remove(rd);
+                    lock (ModuleDirectories) ModuleDirectories.Remove(rd);
                 }
             }
             // Returning null lets the runtime report the load failure as usual.
@@ -215,8 +216,9 @@ namespace FenroNor.PlantClashDetection
         {
             // Keyed by full name so a reloaded assembly replaces its entry instead of throwing.
             // A dynamic assembly (such as XmlSerializer's) has no code base and is not recorded.
+            // Assemblies can load on several threads at once, so the dictionary is locked.
             if (!args.LoadedAssembly.IsDynamic)
-                _loadedDll[args.LoadedAssembly.FullName] = args.LoadedAssembly.CodeBase;
+                lock (_loadedDll) _loadedDll[args.LoadedAssembly.FullName] = args.LoadedAssembly.CodeBase;
         }
 
         /// <summary>

@@ -48,13 +48,14 @@ namespace FenroNor.PlantClashDetection
     /// </summary>
     public static Point3d FromWorldToUserCS (Point3d point)
     {
-      var fromRb = new ResultBuffer(new TypedValue((int)LispDataType.Int16, (short)CoordSystem.WCS));
-      var toRb = new ResultBuffer(new TypedValue((int)LispDataType.Int16, (short)CoordSystem.UCS));
-
-      double[] result = new double[3];
-      // disp 0 transforms the value as a point, not as a displacement.
-      acedTrans(point.ToArray(), fromRb.UnmanagedObject, toRb.UnmanagedObject, 0, result);
-      return new Point3d(result);
+      using (var fromRb = new ResultBuffer(new TypedValue((int)LispDataType.Int16, (short)CoordSystem.WCS)))
+      using (var toRb = new ResultBuffer(new TypedValue((int)LispDataType.Int16, (short)CoordSystem.UCS)))
+      {
+        double[] result = new double[3];
+        // disp 0 transforms the value as a point, not as a displacement.
+        acedTrans(point.ToArray(), fromRb.UnmanagedObject, toRb.UnmanagedObject, 0, result);
+        return new Point3d(result);
+      }
     }
   }
 }

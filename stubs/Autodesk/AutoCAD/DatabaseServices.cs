@@ -32,6 +32,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         internal ObjectId(IntPtr p) { ptr = p; }
         public static ObjectId Null => new ObjectId();
         public bool IsNull => ptr == IntPtr.Zero;
+        public bool IsErased => false; // the stand-in erases no object
         internal DBObject Object => IsNull ? null : (DBObject)GCHandle.FromIntPtr(ptr).Target;
         public Handle Handle => Object?.Handle ?? new Handle();
         public Database Database => Object?.Database;
