@@ -82,7 +82,7 @@ namespace PlantClashDetection.Tests
                 TestHost.WithWindow(form =>
                 {
                     TestHost.Field<CheckBox>(form, "_insulationChkBox").Checked = true;
-                    TestHost.Field<CheckBox>(form, "_ignoreClashesWithinrPipelineGroupChkBox").Checked = true;
+                    TestHost.Field<CheckBox>(form, "_ignoreClashesWithinPipelineGroupChkBox").Checked = true;
                     TestHost.Field<NumericUpDown>(form, "_deviationUpDown").Value = 2.5m;
                 });
                 Assert.Contains("<Deviation>2.5</Deviation>", File.ReadAllText(SettingsManager.PCDSettingsFileName));
@@ -90,7 +90,7 @@ namespace PlantClashDetection.Tests
                 TestHost.WithWindow(form =>
                 {
                     Assert.True(TestHost.Field<CheckBox>(form, "_insulationChkBox").Checked);
-                    Assert.True(TestHost.Field<CheckBox>(form, "_ignoreClashesWithinrPipelineGroupChkBox").Checked);
+                    Assert.True(TestHost.Field<CheckBox>(form, "_ignoreClashesWithinPipelineGroupChkBox").Checked);
                     Assert.Equal(2.5m, TestHost.Field<NumericUpDown>(form, "_deviationUpDown").Value);
                 });
             }

@@ -89,7 +89,7 @@ namespace FenroNor.PlantClashDetection
 
             _clashOptionsLbl.Text = PlantToolResources.Resources.PlantToolsResources.MainForm_Options;
             _ignoreClashesBetweenStructObjectsChkBox.Text = PlantToolResources.Resources.PlantToolsResources.MainForm_IgnoreStructuralClashes;
-            _ignoreClashesWithinrPipelineGroupChkBox.Text = PlantToolResources.Resources.PlantToolsResources.MainForm_IgnorePipelinegroupClashes;
+            _ignoreClashesWithinPipelineGroupChkBox.Text = PlantToolResources.Resources.PlantToolsResources.MainForm_IgnorePipelinegroupClashes;
             _insulationChkBox.Text = PlantToolResources.Resources.PlantToolsResources.MainForm_ConsiderInsulation;
             _deviationLbl.Text = PlantToolResources.Resources.PlantToolsResources.MainForm_Deviation;
             _findClashesBtn.Text = PlantToolResources.Resources.PlantToolsResources.MainForm_FindClashes;
@@ -157,7 +157,7 @@ namespace FenroNor.PlantClashDetection
 	        {
                 Deviation = (double)_deviationUpDown.Value,
                 ConsiderInsulation = _insulationChkBox.Checked,
-                IgnoreClashesWithinPipeline = _ignoreClashesWithinrPipelineGroupChkBox.Checked,
+                IgnoreClashesWithinPipeline = _ignoreClashesWithinPipelineGroupChkBox.Checked,
                 IgnoreClashesBetweenStructuralObjects = _ignoreClashesBetweenStructObjectsChkBox.Checked
             };
 	    }
@@ -412,7 +412,7 @@ namespace FenroNor.PlantClashDetection
             // Stores the option values that OnMainForm_Shown reads back next time. A failing save
             // is logged and the form still closes.
             SettingsManager.Instance.PCDSettings.ConsiderInsulation = _insulationChkBox.Checked;
-            SettingsManager.Instance.PCDSettings.IgnoreClashesWithinPipelineGroup = _ignoreClashesWithinrPipelineGroupChkBox.Checked;
+            SettingsManager.Instance.PCDSettings.IgnoreClashesWithinPipelineGroup = _ignoreClashesWithinPipelineGroupChkBox.Checked;
             SettingsManager.Instance.PCDSettings.Deviation = _deviationUpDown.Value;
             try
             {
@@ -428,7 +428,7 @@ namespace FenroNor.PlantClashDetection
             try
             {
                 _insulationChkBox.Checked = SettingsManager.Instance.PCDSettings.ConsiderInsulation;
-                _ignoreClashesWithinrPipelineGroupChkBox.Checked = SettingsManager.Instance.PCDSettings.IgnoreClashesWithinPipelineGroup;
+                _ignoreClashesWithinPipelineGroupChkBox.Checked = SettingsManager.Instance.PCDSettings.IgnoreClashesWithinPipelineGroup;
                 // NumericUpDown.Value throws outside Minimum..Maximum (0.1 to 10 here). A stored
                 // deviation outside that range is therefore skipped, and the designer default of
                 // 1.1 stays.
@@ -485,7 +485,7 @@ namespace FenroNor.PlantClashDetection
             Close();
         }
 
-        private void OnHelpToolStripMenuItem1_Click(object sender, EventArgs e)
+        private void OnHelpToolStripMenuItem_Click(object sender, EventArgs e)
         {
             ShowHelp();
         }
@@ -667,7 +667,7 @@ namespace FenroNor.PlantClashDetection
 
         #endregion
 
-        private void OnHelpToolStripMenuItem_DropDownOpening(object sender, EventArgs e)
+        private void OnHelpMenu_DropDownOpening(object sender, EventArgs e)
         {
             // Runs on every opening so the license items reflect the current state.
             UpdateMenus();
@@ -699,7 +699,7 @@ namespace FenroNor.PlantClashDetection
 	                    _fileMenu.Enabled = false;
 	                    _helpMenu.Enabled = false;
 	                    _insulationChkBox.Enabled = false;
-                        _ignoreClashesWithinrPipelineGroupChkBox.Enabled = false;
+                        _ignoreClashesWithinPipelineGroupChkBox.Enabled = false;
 	                    _ignoreClashesBetweenStructObjectsChkBox.Enabled = false;
 	                    _deviationUpDown.Enabled = false;
 
@@ -766,7 +766,7 @@ namespace FenroNor.PlantClashDetection
 	            _fileMenu.Enabled = true;
 	            _helpMenu.Enabled = true;
 	            _insulationChkBox.Enabled = true;
-                _ignoreClashesWithinrPipelineGroupChkBox.Enabled = true;
+                _ignoreClashesWithinPipelineGroupChkBox.Enabled = true;
 	            _ignoreClashesBetweenStructObjectsChkBox.Enabled = true;
 	            _deviationUpDown.Enabled = true;
 
@@ -1025,13 +1025,13 @@ namespace FenroNor.PlantClashDetection
             this._findClashesBtn = new System.Windows.Forms.Button();
             this._clashOptionsLbl = new System.Windows.Forms.Label();
             this._insulationChkBox = new System.Windows.Forms.CheckBox();
-            this._dBufferedTableLayoutPanel1 = new FenroNor.PlantToolsCommon.DBufferedTableLayoutPanel();
+            this._displayModeTableLayoutPanel = new FenroNor.PlantToolsCommon.DBufferedTableLayoutPanel();
             this._allRadioBtn = new System.Windows.Forms.RadioButton();
             this._validRadioBtn = new System.Windows.Forms.RadioButton();
             this._ignoredRadioBtn = new System.Windows.Forms.RadioButton();
             this._countPropLbl = new System.Windows.Forms.Label();
             this._countLbl = new System.Windows.Forms.Label();
-            this._ignoreClashesWithinrPipelineGroupChkBox = new System.Windows.Forms.CheckBox();
+            this._ignoreClashesWithinPipelineGroupChkBox = new System.Windows.Forms.CheckBox();
             this._progressBar = new System.Windows.Forms.ProgressBar();
             this._deviationLbl = new System.Windows.Forms.Label();
             this._deviationUpDown = new System.Windows.Forms.NumericUpDown();
@@ -1054,7 +1054,7 @@ namespace FenroNor.PlantClashDetection
             this._toolStatusStrip.SuspendLayout();
             this._clashContextMenuStrip.SuspendLayout();
             this._mainTableLayoutPanel.SuspendLayout();
-            this._dBufferedTableLayoutPanel1.SuspendLayout();
+            this._displayModeTableLayoutPanel.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this._deviationUpDown)).BeginInit();
             this._menu.SuspendLayout();
             this.SuspendLayout();
@@ -1087,7 +1087,7 @@ namespace FenroNor.PlantClashDetection
             this._zoomToolStripMenuItem,
             this._zoomLayerToolStripMenuItem,
             this._restoreLayersToolStripMenuItem});
-            this._clashContextMenuStrip.Name = "m_clashContextMenuStrip";
+            this._clashContextMenuStrip.Name = "_clashContextMenuStrip";
             this._clashContextMenuStrip.Size = new System.Drawing.Size(151, 120);
             this._clashContextMenuStrip.Opening += new System.ComponentModel.CancelEventHandler(this.OnClashContextMenuStrip_Opening);
             // 
@@ -1153,8 +1153,8 @@ namespace FenroNor.PlantClashDetection
             this._mainTableLayoutPanel.Controls.Add(this._findClashesBtn, 1, 6);
             this._mainTableLayoutPanel.Controls.Add(this._clashOptionsLbl, 1, 1);
             this._mainTableLayoutPanel.Controls.Add(this._insulationChkBox, 2, 4);
-            this._mainTableLayoutPanel.Controls.Add(this._dBufferedTableLayoutPanel1, 2, 10);
-            this._mainTableLayoutPanel.Controls.Add(this._ignoreClashesWithinrPipelineGroupChkBox, 2, 3);
+            this._mainTableLayoutPanel.Controls.Add(this._displayModeTableLayoutPanel, 2, 10);
+            this._mainTableLayoutPanel.Controls.Add(this._ignoreClashesWithinPipelineGroupChkBox, 2, 3);
             this._mainTableLayoutPanel.Controls.Add(this._progressBar, 1, 7);
             this._mainTableLayoutPanel.Controls.Add(this._deviationLbl, 5, 2);
             this._mainTableLayoutPanel.Controls.Add(this._deviationUpDown, 4, 2);
@@ -1278,33 +1278,33 @@ namespace FenroNor.PlantClashDetection
             this._insulationChkBox.Text = "Consider insulation";
             this._insulationChkBox.UseVisualStyleBackColor = false;
             // 
-            // _dBufferedTableLayoutPanel1
+            // _displayModeTableLayoutPanel
             // 
-            this._dBufferedTableLayoutPanel1.AutoSize = true;
-            this._dBufferedTableLayoutPanel1.BackColor = System.Drawing.Color.Transparent;
-            this._dBufferedTableLayoutPanel1.ColumnCount = 8;
-            this._mainTableLayoutPanel.SetColumnSpan(this._dBufferedTableLayoutPanel1, 7);
-            this._dBufferedTableLayoutPanel1.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle());
-            this._dBufferedTableLayoutPanel1.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Absolute, 10F));
-            this._dBufferedTableLayoutPanel1.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle());
-            this._dBufferedTableLayoutPanel1.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Absolute, 10F));
-            this._dBufferedTableLayoutPanel1.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle());
-            this._dBufferedTableLayoutPanel1.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
-            this._dBufferedTableLayoutPanel1.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle());
-            this._dBufferedTableLayoutPanel1.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle());
-            this._dBufferedTableLayoutPanel1.Controls.Add(this._allRadioBtn, 0, 0);
-            this._dBufferedTableLayoutPanel1.Controls.Add(this._validRadioBtn, 2, 0);
-            this._dBufferedTableLayoutPanel1.Controls.Add(this._ignoredRadioBtn, 4, 0);
-            this._dBufferedTableLayoutPanel1.Controls.Add(this._countPropLbl, 6, 0);
-            this._dBufferedTableLayoutPanel1.Controls.Add(this._countLbl, 7, 0);
-            this._dBufferedTableLayoutPanel1.Dock = System.Windows.Forms.DockStyle.Fill;
-            this._dBufferedTableLayoutPanel1.Location = new System.Drawing.Point(38, 187);
-            this._dBufferedTableLayoutPanel1.Margin = new System.Windows.Forms.Padding(3, 0, 3, 0);
-            this._dBufferedTableLayoutPanel1.Name = "_dBufferedTableLayoutPanel1";
-            this._dBufferedTableLayoutPanel1.RowCount = 1;
-            this._dBufferedTableLayoutPanel1.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 100F));
-            this._dBufferedTableLayoutPanel1.Size = new System.Drawing.Size(592, 20);
-            this._dBufferedTableLayoutPanel1.TabIndex = 20;
+            this._displayModeTableLayoutPanel.AutoSize = true;
+            this._displayModeTableLayoutPanel.BackColor = System.Drawing.Color.Transparent;
+            this._displayModeTableLayoutPanel.ColumnCount = 8;
+            this._mainTableLayoutPanel.SetColumnSpan(this._displayModeTableLayoutPanel, 7);
+            this._displayModeTableLayoutPanel.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle());
+            this._displayModeTableLayoutPanel.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Absolute, 10F));
+            this._displayModeTableLayoutPanel.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle());
+            this._displayModeTableLayoutPanel.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Absolute, 10F));
+            this._displayModeTableLayoutPanel.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle());
+            this._displayModeTableLayoutPanel.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
+            this._displayModeTableLayoutPanel.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle());
+            this._displayModeTableLayoutPanel.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle());
+            this._displayModeTableLayoutPanel.Controls.Add(this._allRadioBtn, 0, 0);
+            this._displayModeTableLayoutPanel.Controls.Add(this._validRadioBtn, 2, 0);
+            this._displayModeTableLayoutPanel.Controls.Add(this._ignoredRadioBtn, 4, 0);
+            this._displayModeTableLayoutPanel.Controls.Add(this._countPropLbl, 6, 0);
+            this._displayModeTableLayoutPanel.Controls.Add(this._countLbl, 7, 0);
+            this._displayModeTableLayoutPanel.Dock = System.Windows.Forms.DockStyle.Fill;
+            this._displayModeTableLayoutPanel.Location = new System.Drawing.Point(38, 187);
+            this._displayModeTableLayoutPanel.Margin = new System.Windows.Forms.Padding(3, 0, 3, 0);
+            this._displayModeTableLayoutPanel.Name = "_displayModeTableLayoutPanel";
+            this._displayModeTableLayoutPanel.RowCount = 1;
+            this._displayModeTableLayoutPanel.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 100F));
+            this._displayModeTableLayoutPanel.Size = new System.Drawing.Size(592, 20);
+            this._displayModeTableLayoutPanel.TabIndex = 20;
             // 
             // _allRadioBtn
             // 
@@ -1378,17 +1378,17 @@ namespace FenroNor.PlantClashDetection
             this._countLbl.Text = "0";
             this._countLbl.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
             // 
-            // _ignoreClashesWithinrPipelineGroupChkBox
+            // _ignoreClashesWithinPipelineGroupChkBox
             // 
-            this._ignoreClashesWithinrPipelineGroupChkBox.AutoSize = true;
-            this._ignoreClashesWithinrPipelineGroupChkBox.BackColor = System.Drawing.Color.Transparent;
-            this._ignoreClashesWithinrPipelineGroupChkBox.Dock = System.Windows.Forms.DockStyle.Fill;
-            this._ignoreClashesWithinrPipelineGroupChkBox.Location = new System.Drawing.Point(38, 69);
-            this._ignoreClashesWithinrPipelineGroupChkBox.Name = "_ignoreClashesWithinrPipelineGroupChkBox";
-            this._ignoreClashesWithinrPipelineGroupChkBox.Size = new System.Drawing.Size(228, 17);
-            this._ignoreClashesWithinrPipelineGroupChkBox.TabIndex = 3;
-            this._ignoreClashesWithinrPipelineGroupChkBox.Text = "Ignore clashes within pipeline group";
-            this._ignoreClashesWithinrPipelineGroupChkBox.UseVisualStyleBackColor = false;
+            this._ignoreClashesWithinPipelineGroupChkBox.AutoSize = true;
+            this._ignoreClashesWithinPipelineGroupChkBox.BackColor = System.Drawing.Color.Transparent;
+            this._ignoreClashesWithinPipelineGroupChkBox.Dock = System.Windows.Forms.DockStyle.Fill;
+            this._ignoreClashesWithinPipelineGroupChkBox.Location = new System.Drawing.Point(38, 69);
+            this._ignoreClashesWithinPipelineGroupChkBox.Name = "_ignoreClashesWithinPipelineGroupChkBox";
+            this._ignoreClashesWithinPipelineGroupChkBox.Size = new System.Drawing.Size(228, 17);
+            this._ignoreClashesWithinPipelineGroupChkBox.TabIndex = 3;
+            this._ignoreClashesWithinPipelineGroupChkBox.Text = "Ignore clashes within pipeline group";
+            this._ignoreClashesWithinPipelineGroupChkBox.UseVisualStyleBackColor = false;
             // 
             // _progressBar
             // 
@@ -1517,14 +1517,14 @@ namespace FenroNor.PlantClashDetection
             this._helpMenu.Name = "_helpMenu";
             this._helpMenu.Size = new System.Drawing.Size(122, 20);
             this._helpMenu.Text = "Help";
-            this._helpMenu.DropDownOpening += new System.EventHandler(this.OnHelpToolStripMenuItem_DropDownOpening);
+            this._helpMenu.DropDownOpening += new System.EventHandler(this.OnHelpMenu_DropDownOpening);
             // 
             // _helpToolStripMenuItem
             // 
             this._helpToolStripMenuItem.Name = "_helpToolStripMenuItem";
             this._helpToolStripMenuItem.Size = new System.Drawing.Size(191, 22);
             this._helpToolStripMenuItem.Text = "Help";
-            this._helpToolStripMenuItem.Click += new System.EventHandler(this.OnHelpToolStripMenuItem1_Click);
+            this._helpToolStripMenuItem.Click += new System.EventHandler(this.OnHelpToolStripMenuItem_Click);
             // 
             // _helpMenuToolStripSeparator1
             // 
@@ -1601,8 +1601,8 @@ namespace FenroNor.PlantClashDetection
             this._clashContextMenuStrip.ResumeLayout(false);
             this._mainTableLayoutPanel.ResumeLayout(false);
             this._mainTableLayoutPanel.PerformLayout();
-            this._dBufferedTableLayoutPanel1.ResumeLayout(false);
-            this._dBufferedTableLayoutPanel1.PerformLayout();
+            this._displayModeTableLayoutPanel.ResumeLayout(false);
+            this._displayModeTableLayoutPanel.PerformLayout();
             ((System.ComponentModel.ISupportInitialize)(this._deviationUpDown)).EndInit();
             this._menu.ResumeLayout(false);
             this._menu.PerformLayout();
@@ -1623,7 +1623,7 @@ namespace FenroNor.PlantClashDetection
         private System.Windows.Forms.ContextMenuStrip _clashContextMenuStrip;
         private System.Windows.Forms.ToolStripMenuItem _zoomToolStripMenuItem;
         private System.Windows.Forms.CheckBox _insulationChkBox;
-        private System.Windows.Forms.CheckBox _ignoreClashesWithinrPipelineGroupChkBox;
+        private System.Windows.Forms.CheckBox _ignoreClashesWithinPipelineGroupChkBox;
         private System.Windows.Forms.ToolStripMenuItem _zoomLayerToolStripMenuItem;
         private System.Windows.Forms.ListView _clashesListView;
         private System.Windows.Forms.ColumnHeader _layer1Col;
@@ -1631,7 +1631,7 @@ namespace FenroNor.PlantClashDetection
         private System.Windows.Forms.ToolStripMenuItem _restoreLayersToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem _ignoreToolStripMenuItem;
         private System.Windows.Forms.ToolStripSeparator _toolStripSeparator1;
-        private FenroNor.PlantToolsCommon.DBufferedTableLayoutPanel _dBufferedTableLayoutPanel1;
+        private FenroNor.PlantToolsCommon.DBufferedTableLayoutPanel _displayModeTableLayoutPanel;
         private System.Windows.Forms.RadioButton _allRadioBtn;
         private System.Windows.Forms.RadioButton _validRadioBtn;
         private System.Windows.Forms.RadioButton _ignoredRadioBtn;
