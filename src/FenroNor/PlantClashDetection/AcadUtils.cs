@@ -53,8 +53,6 @@ namespace FenroNor.PlantClashDetection
                 return;
             }
 
-            Database db = doc.Database;
-
             try
             {
                 using (var trans = doc.Database.TransactionManager.StartTransaction())
@@ -111,9 +109,7 @@ namespace FenroNor.PlantClashDetection
                 m_highlightedObjects.Clear();
             }
 
-            var trans = doc.Database.TransactionManager.StartTransaction();
-
-            using (trans)
+            using (var trans = doc.Database.TransactionManager.StartTransaction())
             {
                 foreach (ObjectId itmId in objIdCol)
                 {
@@ -171,10 +167,10 @@ namespace FenroNor.PlantClashDetection
             }
 
             // ZOOM reads typed points in the current UCS, so the world point is converted first.
-            Point3d mySnoopPoint = SafeNativeMethods.FromWorldToUserCS(zoomCenter);
+            Point3d ucsZoomCenter = SafeNativeMethods.FromWorldToUserCS(zoomCenter);
 
-            Point3d zoomBoundaryMin = mySnoopPoint - new Vector3d(zoomDistance / 2, zoomDistance / 2, zoomDistance / 2);
-            Point3d zoomBoundaryMax = mySnoopPoint + new Vector3d(zoomDistance / 2, zoomDistance / 2, zoomDistance / 2);
+            Point3d zoomBoundaryMin = ucsZoomCenter - new Vector3d(zoomDistance / 2, zoomDistance / 2, zoomDistance / 2);
+            Point3d zoomBoundaryMax = ucsZoomCenter + new Vector3d(zoomDistance / 2, zoomDistance / 2, zoomDistance / 2);
 
             // Numbers are formatted with the invariant culture, so a comma decimal separator cannot
             // break the point syntax; the trailing space ends the command.
@@ -195,9 +191,7 @@ namespace FenroNor.PlantClashDetection
                 return null;
             }
 
-            var trans = doc.Database.TransactionManager.StartTransaction();
-
-            using (trans)
+            using (var trans = doc.Database.TransactionManager.StartTransaction())
             {
                 Entity ent = trans.GetObject(objId, OpenMode.ForRead, false) as Entity;
 
@@ -225,9 +219,7 @@ namespace FenroNor.PlantClashDetection
 
             using (doc.LockDocument())
             {
-                var tr = doc.Database.TransactionManager.StartTransaction();
-
-                using (tr)
+                using (var tr = doc.Database.TransactionManager.StartTransaction())
                 {
                     LayerTable lt = tr.GetObject(doc.Database.LayerTableId, OpenMode.ForRead) as LayerTable;
 

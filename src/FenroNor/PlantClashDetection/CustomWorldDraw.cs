@@ -140,16 +140,16 @@ namespace FenroNor.PlantClashDetection
         {
             // The points and faces are copied because the collections passed to Shell belong to
             // the caller and may not stay valid after the call returns.
-            Point3dCollection transformedPoints = new Point3dCollection();
+            Point3dCollection copiedPoints = new Point3dCollection();
             foreach (Point3d p in points)
             {
-                transformedPoints.Add(new Point3d(p.X, p.Y, p.Z));
+                copiedPoints.Add(new Point3d(p.X, p.Y, p.Z));
             }
 
-            IntegerCollection transformedFaces = new IntegerCollection();
+            IntegerCollection copiedFaces = new IntegerCollection();
             foreach (int i in faces)
             {
-                transformedFaces.Add(i);
+                copiedFaces.Add(i);
             }
 
             // The previous shell is disposed first. Its points are left alone if GetPoints already
@@ -157,7 +157,7 @@ namespace FenroNor.PlantClashDetection
             if(m_shellData != null)
                 m_shellData.Dispose();
 
-            m_shellData = new ShellData(transformedPoints, transformedFaces);
+            m_shellData = new ShellData(copiedPoints, copiedFaces);
         }
     }
 }

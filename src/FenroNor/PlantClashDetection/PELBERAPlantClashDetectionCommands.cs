@@ -97,9 +97,9 @@ namespace FenroNor.PlantClashDetection
                             if (sArgs.Count > 0)
 
                             {
-                                System.Reflection.CustomAttributeTypedArgument sAccount = (System.Reflection.CustomAttributeTypedArgument)sArgs[0];
+                                System.Reflection.CustomAttributeTypedArgument sCmdNameArgument = sArgs[0];
 
-                                string sCmdName = sAccount.Value.ToString();
+                                string sCmdName = sCmdNameArgument.Value.ToString();
 
                                 if (!string.IsNullOrEmpty(sCmdName))
 
