@@ -16,7 +16,7 @@ namespace FenroNor.PlantClashDetection
 
         private readonly Document m_doc;
         private double m_progressPercent;
-        private double m_blockExplotionPercent;
+        private double m_blockExplosionPercent;
         private double m_clashDetectionPercent;
         private readonly double m_delta;
         private readonly List<SubentityInfo> m_subentitiesList = new List<SubentityInfo>();
@@ -66,7 +66,7 @@ namespace FenroNor.PlantClashDetection
             this.m_subentitiesList.Clear();
             this.m_entitiesList.Clear();
             this.m_progressPercent = 0;
-            this.m_blockExplotionPercent = 0;
+            this.m_blockExplosionPercent = 0;
             this.m_clashDetectionPercent = 0;
 
             List<ClashInfo> clashesList = new List<ClashInfo>();
@@ -91,7 +91,7 @@ namespace FenroNor.PlantClashDetection
 
                 // Spreads 50 percent evenly over the objects. With 25 objects each handled object
                 // adds 2.
-                this.m_blockExplotionPercent = 50.0 / objectsForClashCheck.Count;
+                this.m_blockExplosionPercent = 50.0 / objectsForClashCheck.Count;
                 this.m_clashDetectionPercent = 40;
 
                 ExplodeEntities(objectsForClashCheck);
@@ -423,7 +423,7 @@ namespace FenroNor.PlantClashDetection
                 obj.Dispose();
             }
 
-            this.m_progressPercent += this.m_blockExplotionPercent;
+            this.m_progressPercent += this.m_blockExplosionPercent;
             this.RaiseProgressEvent();
         }
 
@@ -442,7 +442,7 @@ namespace FenroNor.PlantClashDetection
 
             // The object's share of progress is split between the body and the nozzles. With a
             // share of 2 and 3 nozzles, each step adds 0.5.
-            double deltaProgress = this.m_blockExplotionPercent / (1 + eq.AllSubParts.Count);
+            double deltaProgress = this.m_blockExplosionPercent / (1 + eq.AllSubParts.Count);
             this.m_progressPercent += deltaProgress;
             this.RaiseProgressEvent();
 
@@ -469,19 +469,19 @@ namespace FenroNor.PlantClashDetection
             parentEntityInfo.Insulation = this.GetInsulationPropertyValue(pipeInlineAsset);
             if (this.m_clashOptions.ConsiderInsulation && (parentEntityInfo.Insulation > 0))
             {
-                IEnumerable<Entity> insulatonBlks = null;
+                IEnumerable<Entity> insulationBlks = null;
                 try
                 {
-                    insulatonBlks = CreatePipeInlineAssetInsulationBlock(pipeInlineAsset, parentEntityInfo.Insulation);
+                    insulationBlks = CreatePipeInlineAssetInsulationBlock(pipeInlineAsset, parentEntityInfo.Insulation);
                 }
                 catch (Exception ex)
                 {
                     EditorHelper.WriteMessage(string.Format("Failed to consider insulation for inline asset {0}. Error: {1}", ProjectUtils.GetPipingObjectRowId(pipeInlineAsset.Id), ex.Message));
                 }
 
-                if (insulatonBlks != null)
+                if (insulationBlks != null)
                 {
-                    foreach (Entity insulationBlk in insulatonBlks)
+                    foreach (Entity insulationBlk in insulationBlks)
                     {
                         HandleBlockDefinitionSolid(parentEntityInfo, objInfo.PosList, insulationBlk);
                         insulationBlk.Dispose();
@@ -491,7 +491,7 @@ namespace FenroNor.PlantClashDetection
 
             HandleBlockDefinition(parentEntityInfo, newPosInfoList, pipeInlineAsset.SymbolId);
 
-            this.m_progressPercent += this.m_blockExplotionPercent;
+            this.m_progressPercent += this.m_blockExplosionPercent;
             this.RaiseProgressEvent();
         }
 
@@ -537,7 +537,7 @@ namespace FenroNor.PlantClashDetection
                 obj.Dispose();
             }
 
-            this.m_progressPercent += this.m_blockExplotionPercent;
+            this.m_progressPercent += this.m_blockExplosionPercent;
             this.RaiseProgressEvent();
         }
 
@@ -549,7 +549,7 @@ namespace FenroNor.PlantClashDetection
 
             HandleBlockDefinition(parentEntityInfo, newPosInfoList, blkRef.BlockTableRecord);
 
-            this.m_progressPercent += this.m_blockExplotionPercent;
+            this.m_progressPercent += this.m_blockExplosionPercent;
             this.RaiseProgressEvent();
         }
 
@@ -642,7 +642,7 @@ namespace FenroNor.PlantClashDetection
             EntityInfo parentEntityInfo = AddEntity(solid3d.ObjectId, EntityType.Solid, solid3d.Layer);
             HandleBlockDefinitionSolid(parentEntityInfo, objInfo.PosList, solid3d);
 
-            this.m_progressPercent += this.m_blockExplotionPercent;
+            this.m_progressPercent += this.m_blockExplosionPercent;
             this.RaiseProgressEvent();
         }
 
@@ -720,7 +720,7 @@ namespace FenroNor.PlantClashDetection
         {
             BlockTableRecord blkTableRec = tr.GetObject(blkRef.BlockTableRecord, OpenMode.ForRead) as BlockTableRecord;
 
-            return ((blkTableRec != null) && blkTableRec.IsFromExternalReference ? true : false);
+            return (blkTableRec != null) && blkTableRec.IsFromExternalReference;
         }
 
         /// <summary>

@@ -205,9 +205,8 @@ namespace FenroNor.PlantClashDetection
         /// </summary>
         private static string GetClashSettingsFilename()
         {
-            string path = Path.Combine(Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData),
-                                        @"FenroNor\PlantTools\PlantClashDetection\ClashSettings.pcd");
-            return path;
+            return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData),
+                                @"FenroNor\PlantTools\PlantClashDetection\ClashSettings.pcd");
         }
 
         private void OnClashFinder_ClashProgressEvent(object sender, ProgressEventArgs e)

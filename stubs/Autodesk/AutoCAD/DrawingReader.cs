@@ -1,5 +1,5 @@
-// Stand-in for AutoCAD's drawing files (not the real API): reads the stand-in drawing format of
-// shared/STANDIN.md into a Database, with the Plant 3D objects, data-link rows and relationships.
+// Stand-in for AutoCAD's drawing files (not the real API): reads the stand-in drawing format (README,
+// "Stand-in drawing file") into a Database, with the Plant 3D objects, data-link rows and relationships.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
